@@ -21,7 +21,7 @@ namespace Stubs
                 get { return base.CommandText; }
                 set
                 {
-                    string sql = Regex.Replace(value ?? "", @"WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
+                    string sql = Regex.Replace(value, @"WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
                     base.CommandText = Regex.Replace(sql, @"^\s*EXECUTE\s+([\w.]+)\s*((?:'(?:[^']|'')*'(?:\s*,\s*'(?:[^']|'')*')*)?)", "SELECT * FROM $1($2) ", RegexOptions.IgnoreCase);
                 }
             }
