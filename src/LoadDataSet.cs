@@ -53,15 +53,17 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
             string strSQLWhereClause = dataAccess.ConstructSQLQueryWhereClause(clause, ref DbParameters);
             //Report
             strSQL.Append(strSQLFirst);
-            if (clause.Count > 0)
-            {
-                strSQL.Append(strSQLWhereClause);
-            }
 
 
 
 
             result = dbAccess.ExecuteToDictionary(DbParameters, ref outParameters, strSQL.ToString(), ref errText);
+            if (errText != string.Empty)
+                throw new System.Data.DataException(errText);
+            if (clause.Count > 0)
+            {
+                result = result.Where(row => clause.All(where => System.Convert.ToString(row[where.Column]) == where.Value)).ToList();
+            }
             return result;
         }
         #endregion
@@ -107,6 +109,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
 
             result = dbAccess.ExecuteToDictionary(DbParameters, ref outParameters, strSQL.ToString(), ref errText);
+            if (errText != string.Empty)
+                throw new System.Data.DataException(errText);
             return result;
         }
         #endregion
@@ -150,6 +154,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
 
             result = dbAccess.ExecuteToDictionary(DbParameters, ref outParameters, strSQL.ToString(), ref errText);
+            if (errText != string.Empty)
+                throw new System.Data.DataException(errText);
             return result;
         }
         #endregion
@@ -162,11 +168,11 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
             string[] paramarray;
 
-            if (param != "")
+            if (!string.IsNullOrEmpty(param))
             {
                 paramarray = param.Split(',');
                 companyid = paramarray[0].ToString();
-                sitecode = paramarray[1].ToString();
+                sitecode = paramarray.Length > 1 ? paramarray[1].ToString() : "";
             }
 
             var result = new List<Dictionary<string, object>>();
@@ -182,6 +188,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
             string strquery = "EXECUTE PDSCMBSLOGDOCSTATUS '" + companyid.Replace("'", "''") + "', '" + sitecode.Replace("'", "''") + "' ";
             result = dataAccess.GetDataDictionaryByQuery(strquery.ToString(), ref errorText).ToList();
+            if (errorText != string.Empty)
+                throw new System.Data.DataException(errorText);
 
             return result;
         }
@@ -194,11 +202,11 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
             string[] paramarray;
 
-            if (param != "")
+            if (!string.IsNullOrEmpty(param))
             {
                 paramarray = param.Split(',');
                 companyid = paramarray[0].ToString();
-                sitecode = paramarray[1].ToString();
+                sitecode = paramarray.Length > 1 ? paramarray[1].ToString() : "";
             }
 
             var result = new List<Dictionary<string, object>>();
@@ -214,6 +222,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
             string strquery = "EXECUTE PDSCMBSPURCHASEDOCSTATUS '" + companyid.Replace("'", "''") + "', '" + sitecode.Replace("'", "''") + "' ";
             result = dataAccess.GetDataDictionaryByQuery(strquery.ToString(), ref errorText).ToList();
+            if (errorText != string.Empty)
+                throw new System.Data.DataException(errorText);
 
             return result;
         }
@@ -227,11 +237,11 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
             string[] paramarray;
 
-            if (param != "")
+            if (!string.IsNullOrEmpty(param))
             {
                 paramarray = param.Split(',');
                 companyid = paramarray[0].ToString();
-                sitecode = paramarray[1].ToString();
+                sitecode = paramarray.Length > 1 ? paramarray[1].ToString() : "";
             }
 
             var result = new List<Dictionary<string, object>>();
@@ -247,6 +257,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
             string strquery = "EXECUTE PDSCMBSSALESDOCSTATUS '" + companyid.Replace("'", "''") + "', '" + sitecode.Replace("'", "''") + "' ";
             result = dataAccess.GetDataDictionaryByQuery(strquery.ToString(), ref errorText).ToList();
+            if (errorText != string.Empty)
+                throw new System.Data.DataException(errorText);
 
             return result;
         }

@@ -1,5 +1,5 @@
 // SQL Server stand-in: an ADO.NET provider that runs the library's T-SQL on PostgreSQL through Npgsql.
-// Its commands drop WITH (NOLOCK) hints and turn a leading EXECUTE name 'a', 'b' into SELECT * FROM name('a', 'b').
+// Its commands drop WITH (NOLOCK) hints and turn a statement EXECUTE name 'a', 'b' into SELECT * FROM name('a', 'b').
 namespace Stubs
 {
     using Npgsql;
@@ -22,7 +22,7 @@ namespace Stubs
                 set
                 {
                     string sql = Regex.Replace(value, @"WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
-                    base.CommandText = Regex.Replace(sql, @"^\s*EXECUTE\s+([\w.]+)\s*((?:'(?:[^']|'')*'(?:\s*,\s*'(?:[^']|'')*')*)?)", "SELECT * FROM $1($2) ", RegexOptions.IgnoreCase);
+                    base.CommandText = Regex.Replace(sql, @"^\s*EXECUTE\s+([\w.]+)\s*((?:'(?:[^']|'')*'(?:\s*,\s*'(?:[^']|'')*')*)?)\s*$", "SELECT * FROM $1($2) ", RegexOptions.IgnoreCase);
                 }
             }
         }

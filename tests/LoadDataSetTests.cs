@@ -17,9 +17,10 @@ namespace Tests
         }
 
         [Fact]
-        public void DocNoRangeGivesAllRanges()
+        public void DocNoRangeGivesAllOrFilteredRanges()
         {
             Assert.Equal(3, load.PDSDOCNORANGE("").Count);
+            Assert.Equal("C02", Assert.Single(load.PDSDOCNORANGE("CompanyID=C02"))["CompanyID"]);
         }
 
         [Fact]
