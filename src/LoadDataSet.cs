@@ -171,8 +171,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
             if (!string.IsNullOrEmpty(param))
             {
                 paramarray = param.Split(',');
-                companyid = paramarray[0].ToString();
-                sitecode = paramarray.Length > 1 ? paramarray[1].ToString() : "";
+                companyid = paramarray[0];
+                sitecode = paramarray.Length > 1 ? paramarray[1] : "";
             }
 
             var result = new List<Dictionary<string, object>>();
@@ -187,7 +187,7 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
 
             string strquery = "EXECUTE PDSCMBSLOGDOCSTATUS '" + companyid.Replace("'", "''") + "', '" + sitecode.Replace("'", "''") + "' ";
-            result = dataAccess.GetDataDictionaryByQuery(strquery.ToString(), ref errorText).ToList();
+            result = dataAccess.GetDataDictionaryByQuery(strquery, ref errorText).ToList();
             if (errorText != string.Empty)
                 throw new System.Data.DataException(errorText);
 
@@ -205,8 +205,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
             if (!string.IsNullOrEmpty(param))
             {
                 paramarray = param.Split(',');
-                companyid = paramarray[0].ToString();
-                sitecode = paramarray.Length > 1 ? paramarray[1].ToString() : "";
+                companyid = paramarray[0];
+                sitecode = paramarray.Length > 1 ? paramarray[1] : "";
             }
 
             var result = new List<Dictionary<string, object>>();
@@ -221,7 +221,7 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
 
             string strquery = "EXECUTE PDSCMBSPURCHASEDOCSTATUS '" + companyid.Replace("'", "''") + "', '" + sitecode.Replace("'", "''") + "' ";
-            result = dataAccess.GetDataDictionaryByQuery(strquery.ToString(), ref errorText).ToList();
+            result = dataAccess.GetDataDictionaryByQuery(strquery, ref errorText).ToList();
             if (errorText != string.Empty)
                 throw new System.Data.DataException(errorText);
 
@@ -240,8 +240,8 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
             if (!string.IsNullOrEmpty(param))
             {
                 paramarray = param.Split(',');
-                companyid = paramarray[0].ToString();
-                sitecode = paramarray.Length > 1 ? paramarray[1].ToString() : "";
+                companyid = paramarray[0];
+                sitecode = paramarray.Length > 1 ? paramarray[1] : "";
             }
 
             var result = new List<Dictionary<string, object>>();
@@ -256,7 +256,7 @@ namespace SoldeVex.PriveBex.Extensions.Data.Element.FILO
 
 
             string strquery = "EXECUTE PDSCMBSSALESDOCSTATUS '" + companyid.Replace("'", "''") + "', '" + sitecode.Replace("'", "''") + "' ";
-            result = dataAccess.GetDataDictionaryByQuery(strquery.ToString(), ref errorText).ToList();
+            result = dataAccess.GetDataDictionaryByQuery(strquery, ref errorText).ToList();
             if (errorText != string.Empty)
                 throw new System.Data.DataException(errorText);
 
